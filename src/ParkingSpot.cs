@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ParkingSpot : MonoBehaviour
+{
+    public GameObject[] CoinArray;
+    public int StarsFound;
+}
