@@ -11,7 +11,7 @@ public static class Level
         for (int n = 0; n < settings.StartAsVehicle.Length; n++)
         {
             settings.StartAsVehicle[n] = new StartVehicle();
-            settings.StartAsVehicle[n].v = new int[] { n == 1 ? 3 : 1 };
+            settings.StartAsVehicle[n].v = new int[] { n == 1 ? 3 : n == 2 ? 2 : 1 };
         }
 
         GameObject player = new GameObject("Player");

@@ -178,10 +178,10 @@ public class MainCarScript : MonoBehaviour
         foreach (GameObject wp in WaypointList)
         {
             Vector3 diff = wp.transform.position - TempCar.transform.position;
-            Vector3 diff2 = wp.transform.position - TempTrailer.transform.position;
+            Vector3 diff2 = HasTrailer ? wp.transform.position - TempTrailer.transform.position : new Vector3(0f, 0f, 0f);
             float curDistance = diff.sqrMagnitude;
             float curDistance2 = diff2.sqrMagnitude;
-            if (curDistance < 15000f && curDistance2 > 700f)
+            if (curDistance < 15000f && (!HasTrailer || curDistance2 > 700f))
             {
                 if (GeometryUtility.TestPlanesAABB(planes, wp.renderer.bounds)) continue;
                 InRangeList.Add(wp);
@@ -268,7 +268,14 @@ public class MainCarScript : MonoBehaviour
             TempCar = (GameObject)Instantiate(Resources.Load("Cars/ForkLift_1", typeof(GameObject)));
         }
 
-        SetCarPosition();
+        if (StartAsTruck)
+        {
+            TempCar = GameObject.Find("Truck_1");
+        }
+        else
+        {
+            SetCarPosition();
+        }
         yield return new WaitForSeconds(1f);
         TempCarMCS = GameObject.Find("Car_" + saves.SelectedCar + "(Clone)");
         yield return null;
@@ -394,6 +401,7 @@ public class MainCarScript : MonoBehaviour
             {
                 TempForkLift.AddComponent<Rigidbody>();
             }
+            TempCar = TempForkLift;
             CameraFunction("Back");
             
         }
@@ -432,7 +440,10 @@ public class MainCarScript : MonoBehaviour
         if (SET)
         {
             TempCar = TempTruck;
-            TempCarMCS.transform.parent = TempTrailer.transform;
+            if (HasCar)
+            {
+                TempCarMCS.transform.parent = TempTrailer.transform;
+            }
             CameraFunction("Back");
         }
         TempTruck.GetComponent<CarController>().enabled = SET;
@@ -569,7 +580,10 @@ public class MainCarScript : MonoBehaviour
             limits.min = -90f;
             limits.max = 90f;
 
-            TempTrailer.AddComponent<HingeJoint>();
+            if (TempTrailer.GetComponent<HingeJoint>() == null)
+            {
+                TempTrailer.AddComponent<HingeJoint>();
+            }
             TempTrailer.GetComponent<HingeJoint>().connectedBody = TempTruck.rigidbody;
             TempTrailer.GetComponent<HingeJoint>().axis = new Vector3(0,1,0);
             TempTrailer.GetComponent<HingeJoint>().useSpring = true;

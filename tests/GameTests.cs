@@ -135,6 +135,12 @@ public class GameTests
         Assert.True(ramp.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(7f, Dist(mcs));
         Assert.Same(car, Target(mcs));
+
+        HingeJoint joint = trailer.GetComponent<HingeJoint>();
+        Input.Press(KeyCode.Space);
+        Level.Play(0.02f);
+        Object.Destroy(joint);
+        Assert.Null(trailer.GetComponent<HingeJoint>());
     }
 
     [Fact]
@@ -154,6 +160,15 @@ public class GameTests
         Assert.Equal(new Vector3(-40f, 0f, -40f), hidden.transform.position);
         Level.Play(0.5f);
         Assert.Equal(new Vector3(0f, 0f, -60f), hidden.transform.position);
+    }
+
+    [Fact]
+    public void TrafficWithoutATrailerStillMovesHiddenAICars()
+    {
+        Level.Build(1, 1);
+        GameObject.Find("Trailer_1").SetActive(false);
+        Level.Play(2.1f);
+        Assert.NotEqual(new Vector3(-40f, 0f, -40f), GameObject.Find("AI_2").transform.position);
     }
 
     [Theory]
@@ -198,6 +213,33 @@ public class GameTests
         Assert.True(forkLift.GetComponent<CarUserControl>().enabled);
         Assert.Equal(9f, Dist(mcs));
         Assert.Same(forkLift, Target(mcs));
+    }
+
+    [Fact]
+    public void TruckLevelStartsWithTheTruckWhereItStands()
+    {
+        MainCarScript mcs = Level.Build(3, 1);
+        Level.Play(1.5f);
+        GameObject truck = GameObject.Find("Truck_1");
+        Assert.Null(GameObject.Find("Car_1(Clone)"));
+        Assert.Equal(new Vector3(30f, 0f, 5f), truck.transform.position);
+        Assert.Equal(3, mcs.saves.TotalStars);
+        Assert.Same(truck, Target(mcs));
+        mcs.StartCarFunction();
+        Assert.True(truck.GetComponent<CarUserControl>().enabled);
+        Assert.Equal(25f, Dist(mcs));
+        Assert.Same(truck, Target(mcs));
+    }
+
+    [Fact]
+    public void ForkLiftModeInALevelWithACarFollowsTheForkLift()
+    {
+        MainCarScript mcs = Level.Build(1, 1);
+        Object.Instantiate(Resources.Load("Cars/ForkLift_1", typeof(GameObject)));
+        Level.Play(1.5f);
+        mcs.StartCarFunction();
+        mcs.SwitchCarMode(3);
+        Assert.Same(GameObject.Find("ForkLift_1(Clone)"), Target(mcs));
     }
 
     [Fact]
