@@ -118,8 +118,6 @@ public class MainCarScript : MonoBehaviour
 
         PlayerPrefs.SetInt("ActivateFlashBack", 0);
 
-        GameObject CarObject = GameObject.Find("CAR_MATERIALS");
-
         GameSettings = GameObject.Find("GAME_SETTINGS");
 
 
@@ -467,7 +465,6 @@ public class MainCarScript : MonoBehaviour
         }
         if (HasTrailer)
         {
-            TempTrailer = TempTrailer;
             TempTrailer.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
             TempTrailer.GetComponent<Rigidbody>().isKinematic = !SET;
             TempTrailer.transform.Find("CarTransporter").transform.Find("Ramp").GetComponent<MeshRenderer>().enabled = !SET;
