@@ -172,7 +172,7 @@ public class MainCarScript : MonoBehaviour
     IEnumerator CheckTraffic()
     {
         List<GameObject> InRangeList = new List<GameObject>();
-        planes = GeometryUtility.CalculateFrustumPlanes(GameObject.Find("Main Camera").GetComponent<Camera>().camera);
+        planes = GeometryUtility.CalculateFrustumPlanes(GameObject.Find("Main Camera").GetComponent<Camera>());
         foreach (GameObject wp in WaypointList)
         {
             Vector3 diff = wp.transform.position - TempCar.transform.position;
@@ -224,7 +224,7 @@ public class MainCarScript : MonoBehaviour
             {
                 ParkingSpotArray[x].transform.Find("HIT1").GetComponent<BoxCollider>().enabled = true;
                 ParkingSpotArray[x].transform.Find("HIT2").GetComponent<BoxCollider>().enabled = true;
-                ParkingSpotArray[x].gameObject.SetActive(true);
+                ParkingSpotArray[x].SetActive(true);
             }
         }
     }
@@ -238,7 +238,7 @@ public class MainCarScript : MonoBehaviour
                 {
                     ParkingSpotArray[x].transform.Find("HIT1").GetComponent<BoxCollider>().enabled = false;
                     ParkingSpotArray[x].transform.Find("HIT2").GetComponent<BoxCollider>().enabled = false;
-                    ParkingSpotArray[x].gameObject.SetActive(false);
+                    ParkingSpotArray[x].SetActive(false);
                 }
             }
         }
@@ -467,9 +467,9 @@ public class MainCarScript : MonoBehaviour
         {
             TempTrailer.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
             TempTrailer.GetComponent<Rigidbody>().isKinematic = !SET;
-            TempTrailer.transform.Find("CarTransporter").transform.Find("Ramp").GetComponent<MeshRenderer>().enabled = !SET;
-            TempTrailer.transform.Find("CarTransporter").transform.Find("Ramp").transform.Find("Platform").gameObject.SetActive(!SET);
-            TempTrailer.transform.Find("CarTransporter").transform.Find("Ramp").transform.Find("TrailerBody").gameObject.SetActive(!SET);
+            TempTrailer.transform.Find("CarTransporter").Find("Ramp").GetComponent<MeshRenderer>().enabled = !SET;
+            TempTrailer.transform.Find("CarTransporter").Find("Ramp").Find("Platform").gameObject.SetActive(!SET);
+            TempTrailer.transform.Find("CarTransporter").Find("Ramp").Find("TrailerBody").gameObject.SetActive(!SET);
             TempTrailer.transform.Find("Wheel Hub Back Left").GetComponent<WheelCollider>().enabled = SET;
             TempTrailer.transform.Find("Wheel Hub Back Right").GetComponent<WheelCollider>().enabled = SET;
             TempTrailer.transform.Find("Wheel Hub Front Left").GetComponent<WheelCollider>().enabled = false;
@@ -552,7 +552,7 @@ public class MainCarScript : MonoBehaviour
         {
             CameraFunction("None", true);
             transform.Find("Car Camera Rig1").GetComponent<ProtectCameraFromWallClip>().originalDist = 25f;
-            transform.Find("Car Camera Rig1").Find("Pivot").transform.Find("Pivot").transform.localEulerAngles = GameObject.Find("UI Root").GetComponent<HUD_CameraScript>().StartCamPosition;
+            transform.Find("Car Camera Rig1").Find("Pivot").Find("Pivot").localEulerAngles = GameObject.Find("UI Root").GetComponent<HUD_CameraScript>().StartCamPosition;
             
         }
     }

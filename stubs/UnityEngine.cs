@@ -38,7 +38,6 @@ namespace UnityEngine
             scene.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -95,7 +94,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public T GetComponent<T>() where T : Component
         {
